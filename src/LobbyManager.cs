@@ -29,6 +29,7 @@ public class LobbyManager : NetworkLobbyManager {
 	
 	void Start () {
         uiController = GameObject.Find("EventSystem").GetComponent<UI>();
+        StartCoroutine(UpdateGameName());
 	}
 
     void Update() {

@@ -37,11 +37,11 @@ public class UI : NetworkBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (GameObject.Find("ScoreKeeper")) {
+        if (GameObject.Find("ScoreKeeper") && !isServer) {
             scoreKeeper = GameObject.Find("ScoreKeeper").GetComponent<ScoreKeeper>();
 
-            // Copies the synced name onto every client's label each frame; on the host the label
-            // under that name is the input after the swap.
+            // Copies the synced name onto every client's label each frame; skipped on the host,
+            // where the object under that name is the input after the swap.
             GameObject.Find("GameNameText").GetComponent<Text>().text = scoreKeeper.GetComponent<ScoreKeeper>().gameName;
         }
 
