@@ -148,9 +148,11 @@ namespace UnityEngine {
             try {
                 m?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
             } catch (Exception e) {
-                Debug.LogError(e.GetType().Name + ": " + e.Message);
+                LogException(e);
             }
         }
+
+        static void LogException(Exception e) => Debug.LogError(e.GetType().Name + ": " + e.Message);
 
         internal static void Resume(Routine r) {
             try {
@@ -159,13 +161,13 @@ namespace UnityEngine {
                     routines.Add(r);
                 }
             } catch (Exception e) {
-                Debug.LogError(e.GetType().Name + ": " + e.Message);
+                LogException(e);
             }
         }
 
         public static void Frame() {
             frames++;
-            var scripts = objects.SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray();
+            var scripts = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (var s in scripts.Where(s => s.enabled && !s.started)) {
                 s.started = true;
                 Send(s, "Start");
@@ -176,7 +178,7 @@ namespace UnityEngine {
                 routines.Remove(r);
                 Resume(r);
             }
-            foreach (var c in objects.SelectMany(g => g.components).ToArray()) c.Step();
+            foreach (var c in Object.FindObjectsOfType<Component>()) c.Step();
             Input.pressed.Clear();
             string scene = nextScene;
             nextScene = null;
