@@ -19,13 +19,13 @@ static class Program {
             string name = words.ElementAtOrDefault(1), rest = words.ElementAtOrDefault(2) ?? "";
             switch (words[0]) {
                 case "type": Find(name)?.GetComponent<Text>()?.text = rest; break;
-                case "click": foreach (var s in Find(name)?.components.OfType<MonoBehaviour>().ToArray() ?? []) Engine.Send(s, rest); break;
+                case "click": if (Find(name) is GameObject g) Engine.Broadcast(g, rest); break;
                 case "show": Show(name); break;
                 case "mouse": Input.mousePosition = new Vector3(float.Parse(name), float.Parse(rest), 0); break;
                 case "axis": Input.axes[name] = float.Parse(rest); break;
                 case "press": Input.pressed.Add(name); break;
                 case "wait":
-                    for (int i = 0; i < Math.Round(float.Parse(name) / Time.deltaTime); i++) {
+                    for (int i = 0, frames = (int)Math.Round(float.Parse(name) / Time.deltaTime); i < frames; i++) {
                         Thread.Sleep(20);
                         Engine.Frame();
                     }
@@ -46,10 +46,10 @@ static class Program {
         var g = Find(name);
         if (!g) return;
         var line = name + " scale=" + g.transform.localScale.x;
-        if (g.GetComponent<Text>()) line += " text=\"" + g.GetComponent<Text>().text + "\"";
-        if (g.GetComponent<Graphic>()) line += " color=" + g.GetComponent<Graphic>().color;
+        if (g.GetComponent<Text>() is Text text) line += " text=\"" + text.text + "\"";
+        if (g.GetComponent<Graphic>() is Graphic graphic) line += " color=" + graphic.color;
         line += " position=" + g.transform.position;
-        if (g.GetComponent<Rigidbody2D>()) line += " velocity=" + g.GetComponent<Rigidbody2D>().velocity;
+        if (g.GetComponent<Rigidbody2D>() is Rigidbody2D body) line += " velocity=" + body.velocity;
         Console.WriteLine(line);
     }
 

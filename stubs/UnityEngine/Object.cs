@@ -152,6 +152,11 @@ namespace UnityEngine {
             }
         }
 
+        // Sends a message to every script on the object.
+        internal static void Broadcast(GameObject target, string method, params object[] args) {
+            foreach (var script in target.components.OfType<MonoBehaviour>().ToArray()) Send(script, method, args);
+        }
+
         static void LogException(Exception e) => Debug.LogError(e.GetType().Name + ": " + e.Message);
 
         internal static void Resume(Routine r) {

@@ -61,8 +61,7 @@ namespace UnityEngine {
             transform.position = p;
             string message = touch ? (touching ? "OnCollisionStay2D" : "OnCollisionEnter2D") : (touching ? "OnCollisionExit2D" : null);
             touching = touch;
-            if (message == null) return;
-            foreach (var script in gameObject.components.OfType<MonoBehaviour>().ToArray()) Engine.Send(script, message, new Collision2D());
+            if (message != null) Engine.Broadcast(gameObject, message, new Collision2D());
         }
     }
 }
