@@ -24,9 +24,10 @@ static class Program {
                 case "mouse": Input.mousePosition = new Vector3(float.Parse(name), float.Parse(rest), 0); break;
                 case "axis": Input.axes[name] = float.Parse(rest); break;
                 case "press": Input.pressed.Add(name); break;
+                case "frame": Time.deltaTime = float.Parse(name); break;
                 case "wait":
                     for (int i = 0, frames = (int)Math.Round(float.Parse(name) / Time.deltaTime); i < frames; i++) {
-                        Thread.Sleep(20);
+                        Thread.Sleep((int)(Time.deltaTime * 1000));
                         Engine.Frame();
                     }
                     continue;

@@ -99,7 +99,8 @@ public class LobbyManager : NetworkLobbyManager {
 
     IEnumerator UpdateGameName() {
         while (true) {
-            if (isHost) {
+            // Only in the lobby, where the name field is.
+            if (isHost && GameObject.Find("GameNameText")) {
                 Debug.Log("Updating game name");
                 GameObject.Find("ScoreKeeper").GetComponent<ScoreKeeper>().gameName = GameObject.Find("GameNameText").GetComponent<Text>().text;
             }

@@ -50,8 +50,11 @@ public class LobbyPlayer : NetworkLobbyPlayer {
         scoreKeeper = GameObject.Find("ScoreKeeper").GetComponent<ScoreKeeper>();
 
         for (int i = 0; i < scoreKeeper.nameList.Count; i++) {
-            // Expects slots named Slot0Text, Slot1Text…; a list longer than the slots shown makes
-            // Find return null.
+            // Expects slots named Slot0Text, Slot1Text…; a name with no slot shown, as in the
+            // level, is skipped.
+            if (!GameObject.Find("Slot" + i + "Text")) {
+                continue;
+            }
             GameObject.Find("Slot" + i + "Text").GetComponent<Text>().text = scoreKeeper.nameList[i];
             Debug.Log(scoreKeeper.nameList[i] + " put in slot " + (i + 1));
         }

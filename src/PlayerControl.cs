@@ -42,11 +42,12 @@ public class PlayerControl : NetworkBehaviour {
         pointer.Translate(Vector2.up);
 
         //torque is angular acceleration. force stops increasing when 500 is reached
+        // Both pushes are impulses of force x frame time, so the rate of frames does not change them.
         if (Mathf.Abs(rigid.angularVelocity) < 500) {
             // Negated so pressing right gives clockwise spin, which rolls the cube to the right.
-            rigid.AddTorque(Input.GetAxis("Horizontal") * torqueForce * -1, ForceMode2D.Force);
+            rigid.AddTorque(Input.GetAxis("Horizontal") * torqueForce * -1 * Time.deltaTime, ForceMode2D.Impulse);
         }
-        rigid.AddForce(Input.GetAxis("Horizontal") * new Vector2(moveForce, 0), ForceMode2D.Force);
+        rigid.AddForce(Input.GetAxis("Horizontal") * Time.deltaTime * new Vector2(moveForce, 0), ForceMode2D.Impulse);
 
         //Jump
         if (!hasJumped && (Input.GetButtonDown("Jump"))) {

@@ -50,8 +50,10 @@ public class ScoreKeeper : NetworkBehaviour {
     IEnumerator UpdateGameName() {
         while (true) {
 
-            //updates game name variable
-            gameName = GameObject.Find("GameNameText").GetComponent<Text>().text;
+            //updates game name variable, while the lobby's field is there
+            if (GameObject.Find("GameNameText")) {
+                gameName = GameObject.Find("GameNameText").GetComponent<Text>().text;
+            }
 
             // This array is replaced on the next line, so its size of 4 has no effect.
             GameObject[] lobbyPlayerList = new GameObject[4];

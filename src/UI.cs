@@ -80,7 +80,7 @@ public class UI : NetworkBehaviour {
     public void ClientMode() {
         // Reverses HostMode's renaming, so the two must be used in pairs or the name lookups will
         // be wrong.
-        GameObject.Find("ReadyText").GetComponent<Text>().text = "Start";
+        GameObject.Find("ReadyText").GetComponent<Text>().text = "Ready";
         GameObject.Find("GameNameText").name = "GameNameTextInput";
         GameObject.Find("GameNameTextClient").name = "GameNameText";
         GameObject.Find("GameNameClient").GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);

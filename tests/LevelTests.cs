@@ -16,12 +16,14 @@ public class LevelTests {
     }
 
     [Fact]
-    public void Move_RollsTheCubeBothWays() {
-        var output = Game.Run(Game.InLevel + "axis Horizontal 1\nwait 1\nshow Cube\naxis Horizontal -1\nwait 3\nshow Cube\n");
+    public void Move_RollsTheCubeBothWaysAtAnyFrameRate() {
+        var output = Game.Run(Game.InLevel + "axis Horizontal 1\nwait 1\nshow Cube\nframe 0.005\nwait 1\nshow Cube\naxis Horizontal -1\nwait 3\nshow Cube\n");
         var position = Game.Shown(output, "Cube", "position");
         var velocity = Game.Shown(output, "Cube", "velocity");
         Assert.True(position[0][0] > 0 && velocity[0][0] > 0);
-        Assert.True(velocity[1][0] < 0);
+        // A second at four times the frame rate adds the same speed.
+        Assert.InRange(velocity[1][0] - velocity[0][0], velocity[0][0] - 0.2f, velocity[0][0] + 0.2f);
+        Assert.True(velocity[2][0] < 0);
     }
 
     [Fact]

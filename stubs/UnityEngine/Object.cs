@@ -122,8 +122,9 @@ namespace UnityEngine {
     }
 
     public static class Time {
-        public static float deltaTime => 0.02f;
-        public static float time => Engine.frames * deltaTime;
+        // The frame's length: 0.02 s unless the start sets another.
+        public static float deltaTime { get; internal set; } = 0.02f;
+        public static float time { get; internal set; }
     }
 
     // The frame loop that the start calls: Start, Update, coroutines, then each component's Step.
@@ -135,7 +136,6 @@ namespace UnityEngine {
         }
 
         internal static List<GameObject> objects = new List<GameObject>();
-        internal static int frames;
         static List<Routine> routines = new List<Routine>();
         // Set by the start: builds a scene by name. ServerChangeScene sets the next one.
         internal static Action<string> loadScene;
@@ -171,7 +171,7 @@ namespace UnityEngine {
         }
 
         public static void Frame() {
-            frames++;
+            Time.time += Time.deltaTime;
             var scripts = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (var s in scripts.Where(s => s.enabled && !s.started)) {
                 s.started = true;

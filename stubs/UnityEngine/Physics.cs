@@ -27,7 +27,7 @@ namespace UnityEngine {
         }
     }
 
-    public enum ForceMode2D { Force }
+    public enum ForceMode2D { Force, Impulse }
 
     public class Collision2D { }
 
@@ -37,14 +37,17 @@ namespace UnityEngine {
         float mass = 1;
         bool touching;
 
-        // ForceMode2D.Force: the change in one frame is force x frame time / mass.
+        // A Force acts for one physics step of 0.02 s, whatever the frame's length, so each call adds
+        // force x 0.02 / mass; an Impulse adds impulse / mass.
+        static float Seconds(ForceMode2D mode) => mode == ForceMode2D.Force ? 0.02f : 1;
+
         public void AddForce(Vector2 force, ForceMode2D mode) {
-            velocity.x += force.x * Time.deltaTime / mass;
-            velocity.y += force.y * Time.deltaTime / mass;
+            velocity.x += force.x * Seconds(mode) / mass;
+            velocity.y += force.y * Seconds(mode) / mass;
         }
 
         public void AddTorque(float torque, ForceMode2D mode) {
-            angularVelocity += torque * Time.deltaTime / mass;
+            angularVelocity += torque * Seconds(mode) / mass;
         }
 
         // Gravity, the move by the velocity, then the floor; touching it sends the collision messages.
