@@ -57,10 +57,10 @@ public class LobbyManager : NetworkLobbyManager {
     public void ConnectIp() {
         // An empty address only tints the input field red as feedback; no connection is attempted.
         if (GameObject.Find("InputText").GetComponent<Text>().text.Length > 0) {
-            string mensaje = GameObject.Find("InputText").GetComponent<Text>().text;
-            networkAddress = mensaje;
-            Network.Connect(mensaje, 22);
-            Debug.Log("Attempting to connect to " + mensaje);
+            string address = GameObject.Find("InputText").GetComponent<Text>().text;
+            networkAddress = address;
+            Network.Connect(address, 22);
+            Debug.Log("Attempting to connect to " + address);
             StartClient();
             StartCoroutine(WaitForConnection());
         } else {

@@ -36,7 +36,7 @@ public class LobbyPlayer : NetworkLobbyPlayer {
             this.name = "LocalLobbyPlayer";
             CmdAddUserName(player, userName);
             OnPlayerJoined();
-            StartCoroutine(AddPlayer());
+            StartCoroutine(RefreshSlots());
         }
     }
 
@@ -67,7 +67,7 @@ public class LobbyPlayer : NetworkLobbyPlayer {
     /// <summary>
     /// Refreshes the slot labels every half second for as long as this object lives.
     /// </summary>
-    IEnumerator AddPlayer() {
+    IEnumerator RefreshSlots() {
         while (true) {
             OnPlayerJoined();
             userName = manager.userName;
