@@ -64,8 +64,7 @@ public class LobbyManager : NetworkLobbyManager {
             StartClient();
             StartCoroutine(WaitForConnection());
         } else {
-            Color customColor = new Color(1f, 0.6f, 0.6f);
-            GameObject.Find("InputField").GetComponent<InputField>().image.color = customColor;
+            GameObject.Find("InputField").GetComponent<InputField>().image.color = new Color(1f, 0.6f, 0.6f);
         }
     }
 

@@ -25,16 +25,14 @@ public class LobbyPlayer : NetworkLobbyPlayer {
 
     // Use this for initialization
     void Start () {
-        Debug.Log(this.gameObject.name + " " + this.gameObject.GetComponent<LobbyPlayer>().playerControllerId + " Entered Lobby");
+        Debug.Log(this.gameObject.name + " " + playerControllerId + " Entered Lobby");
 
         if (isLocalPlayer) {
             // Only the owning client knows its typed name, so it sends it to the server through a
             // command.
-            var userName = manager.userName;
-            var player = this.gameObject;
             // Renamed so UI.readyUp can find the local player by this name.
             this.name = "LocalLobbyPlayer";
-            CmdAddUserName(player, userName);
+            CmdAddUserName(gameObject, manager.userName);
             OnPlayerJoined();
             StartCoroutine(RefreshSlots());
         }
@@ -46,8 +44,7 @@ public class LobbyPlayer : NetworkLobbyPlayer {
     }
     
     public void OnPlayerJoined() {
-        ScoreKeeper scoreKeeper;
-        scoreKeeper = GameObject.Find("ScoreKeeper").GetComponent<ScoreKeeper>();
+        ScoreKeeper scoreKeeper = GameObject.Find("ScoreKeeper").GetComponent<ScoreKeeper>();
 
         for (int i = 0; i < scoreKeeper.nameList.Count; i++) {
             // Expects slots named Slot0Text, Slot1Text…; a name with no slot shown, as in the

@@ -25,7 +25,7 @@ public class PlayerControl : NetworkBehaviour {
             return;
         }
         rigid = GetComponent<Rigidbody2D>();
-        //reticle correspoonds to child "Reticle" in prefab "Cube"
+        //reticle corresponds to child "Reticle" in prefab "Cube"
         pointer = transform.GetChild(0);
     }
 	

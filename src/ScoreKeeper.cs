@@ -55,10 +55,8 @@ public class ScoreKeeper : NetworkBehaviour {
                 gameName = GameObject.Find("GameNameText").GetComponent<Text>().text;
             }
 
-            // This array is replaced on the next line, so its size of 4 has no effect.
-            GameObject[] lobbyPlayerList = new GameObject[4];
-            //updates lobby player list arrau
-            lobbyPlayerList = GameObject.FindGameObjectsWithTag("LobbyPlayer");
+            //updates lobby player list array
+            GameObject[] lobbyPlayerList = GameObject.FindGameObjectsWithTag("LobbyPlayer");
             //clears the name list of everything
             nameList.Clear();
             for (int i = 0; i < lobbyPlayerList.Length; i++) {

@@ -42,7 +42,7 @@ public class UI : NetworkBehaviour {
 
             // Copies the synced name onto every client's label each frame; skipped on the host,
             // where the object under that name is the input after the swap.
-            GameObject.Find("GameNameText").GetComponent<Text>().text = scoreKeeper.GetComponent<ScoreKeeper>().gameName;
+            GameObject.Find("GameNameText").GetComponent<Text>().text = scoreKeeper.gameName;
         }
 
         // Called every frame, including on clients where no server is running.
